@@ -27,6 +27,7 @@ namespace GALREVAN.EmailService
 
             // register Gmail services
             services.AddSingleton<IEmailService, GmailService>();
+            services.AddSingleton<IEmailSettingResolver, EmailSettingResolver>();
 
             return services;
         }

@@ -1,0 +1,6 @@
+namespace GALREVAN.EmailService.Business.Configs
+{
+    public class EmailServiceSettings
+    {
+    }
+}

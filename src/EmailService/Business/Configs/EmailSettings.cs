@@ -1,0 +1,7 @@
+namespace GALREVAN.EmailService.Business.Configs
+{
+    public class EmailSettings
+    {
+        public string Sender { get; set; }
+    }
+}

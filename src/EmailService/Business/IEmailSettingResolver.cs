@@ -1,0 +1,6 @@
+namespace GALREVAN.EmailService.Business
+{
+    public interface IEmailSettingResolver
+    {
+    }
+}
