@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Mail;
+using System.Net.NetworkInformation;
 using System.Text;
 using System.Threading.Tasks;
 using Microsoft.Extensions.Configuration;
@@ -58,6 +59,8 @@ namespace GALREVAN.EmailService.Tests
             Assert.Contains("Content-Type: text/html", message.Data);
             Assert.Equal("report data", message.MessageParts[1].BodyData);
             Assert.Contains("name=report.txt", message.MessageParts[1].HeaderData);
+            Assert.DoesNotContain(IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpConnections(),
+                connection => connection.LocalEndPoint.Port == message.RemotePort && connection.State == TcpState.Established);
         }
 
         [Fact]

@@ -81,7 +81,7 @@ namespace GALREVAN.Framework.Service.EmailSender
 
             // The client is built per call from the injected settings; the emailSetting argument
             // never supplies host or login.
-            SmtpClient mailClient = new SmtpClient(_gmailEmailSettings.Host, _gmailEmailSettings.Port)
+            using SmtpClient mailClient = new SmtpClient(_gmailEmailSettings.Host, _gmailEmailSettings.Port)
             {
                 EnableSsl = _gmailEmailSettings.EnableSsl,
                 Credentials = new System.Net.NetworkCredential(_gmailEmailSettings.Username, _gmailEmailSettings.Password),
